@@ -128,7 +128,7 @@ public class CECarBehaviourSpring : CEIVehicleBehaviour
     private void Update()
     {
         // Gear changes are skipped while stopped, so the gear stays as it was when the car halted.
-        if (m_drivingState == DRIVING_STATE.STOP)
+        if (m_drivingState == DrivingState.OFF)
             return;
 
         Vector3 v3RelativeVelocity = m_transform.InverseTransformDirection(m_rigidBody.velocity);
@@ -140,7 +140,7 @@ public class CECarBehaviourSpring : CEIVehicleBehaviour
     {
         // While stopped, the helper body is created once if absent. The driving steps below rely
         // on it existing.
-        if (m_drivingState == DRIVING_STATE.STOP)
+        if (m_drivingState == DrivingState.OFF)
         {
             if (m_linkedBody == null)
             {

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CESimpleWheel : CENoColliderWheel
+{
+	public SphereCollider simpleCollider;
+	public Transform colliderTransform;
+}
