@@ -1,9 +1,12 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>
-/// Starts the level as Unity would and prints the track as built.
+/// Starts the level as Unity would, prints the track as built, then drives the car through the
+/// phases given, printing its state every half second.
 /// </summary>
 public static class Program
 {
@@ -22,6 +25,12 @@ public static class Program
 		{
 			LevelScene scene = LevelScene.Build(args[0], args[1], hasQuality ? int.Parse(args[2].Substring(8)) : 3);
 			PrintTrack(scene);
+			for (int i = hasQuality ? 3 : 2; i < args.Length; i++)
+			{
+				string[] phase = args[i].Split(':');
+				Console.WriteLine($"-- {phase[0]} for {phase[1]} s");
+				scene.Drive(phase[0], float.Parse(phase[1], CultureInfo.InvariantCulture), () => PrintCar(scene));
+			}
 			return 0;
 		}
 		catch (ArgumentException e)
@@ -63,4 +72,21 @@ public static class Program
 		Console.WriteLine($"track batched: {(scene.Track.isStatic ? "yes" : "no")}");
 		Console.WriteLine($"car {scene.Car.GetType().Name} at {scene.Car.transform.position}, {scene.Car.m_drivingState}");
 	}
+
+	private static void PrintCar(LevelScene scene)
+	{
+		CEIVehicleBehaviour car = scene.Car;
+		Transform t = car.transform;
+		float speed = t.InverseTransformDirection(car.GetComponent<Rigidbody>().velocity).z;
+		string line = $"t={Time.time:F1} gear {LevelScene.Get(car, "m_iCurrentGear")} speed {speed:F1} at {t.position} heading {t.eulerAngles.y:F0}"
+			+ $" grounded {YesNo(car.IsWheelGrounded(0))} drifting {YesNo((bool)LevelScene.Get(car, "m_isDrifting"))} back {YesNo(car.m_vehicleCommand.isMovingBack)}";
+		if (car is CECarBehaviourBox)
+		{
+			int smoking = Object.FindObjectsOfType<ParticleSystem>().Count(p => p.isPlaying);
+			line += $" | skid marks {LevelScene.Get(CESkidmarks.Instance, "m_numMarks")} smoke {smoking}/4 skid sound {YesNo(car.GetComponent<AudioSource>().isPlaying)}";
+		}
+		Console.WriteLine(line);
+	}
+
+	private static string YesNo(bool value) => value ? "yes" : "no";
 }

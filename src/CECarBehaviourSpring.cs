@@ -138,15 +138,15 @@ public class CECarBehaviourSpring : CEIVehicleBehaviour
 
     private void FixedUpdate()
     {
-        // While stopped, the helper body is created once if absent. The driving steps below rely
-        // on it existing.
+        // The helper body is created once if absent, also when the car was started before its
+        // first physics step. The driving steps below rely on it existing.
+        if (m_linkedBody == null)
+        {
+            CreatePilotBody();
+        }
+
         if (m_drivingState == DrivingState.OFF)
         {
-            if (m_linkedBody == null)
-            {
-                CreatePilotBody();
-            }
-
             return;
         }
         else

@@ -81,24 +81,36 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
+		/// <summary>Seconds a cycle lasts.</summary>
+		private const float DURATION = 1f;
 		private bool m_loop;
+		private bool m_playing;
+		private float m_cycleEnd;
 		public float startSpeed;
 		public float startSize;
 
-		public bool isPlaying { get; private set; }
+		/// <summary>A system that does not loop plays to the end of its cycle.</summary>
+		public bool isPlaying => m_playing && (m_loop || Time.time < m_cycleEnd);
 
-		/// <summary>With no particles to age, a system told to stop looping ends its cycle at once.</summary>
 		public bool loop
 		{
 			get => m_loop;
 			set
 			{
+				m_playing = isPlaying;
+				if (m_loop && !value)
+				{
+					m_cycleEnd = Time.time + DURATION;
+				}
 				m_loop = value;
-				isPlaying &= value;
 			}
 		}
 
-		public void Play() => isPlaying = true;
+		public void Play()
+		{
+			m_playing = true;
+			m_cycleEnd = Time.time + DURATION;
+		}
 	}
 
 	public class AudioSource : Component
