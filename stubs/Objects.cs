@@ -78,8 +78,6 @@ namespace UnityEngine
 			s_scene.Add(this);
 		}
 
-		public GameObject() : this("New Game Object") { }
-
 		public T AddComponent<T>() where T : Component, new() => Attach(new T());
 
 		private T Attach<T>(T component) where T : Component
