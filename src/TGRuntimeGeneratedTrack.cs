@@ -199,7 +199,7 @@ public class TGRuntimeGeneratedTrack : Singleton<TGRuntimeGeneratedTrack>
 					}
 					else
 					{
-						mustInverseWaterMeshes = true;
+						mustInverseWaterMeshes = false;
 					}
 				}
 				else

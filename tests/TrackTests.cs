@@ -50,8 +50,8 @@ public class TrackTests : SceneTest
 	{
 		LevelScene scene = LevelScene.Build("box", "Straight@0,Curve@180,Curve@180,Straight@0,Straight@180,Straight@90,Curve@180,Curve@90,Curve@90,Curve@45,Straight@135", 2);
 		Transform[] water = Tiles(scene).Select(t => t.GetComponent<CEWaterMesh>().m_waterMeshRoot).ToArray();
-		Assert.Equal(new[] { false, true, true, false, true, true, false, false, true, false, true }, water.Select(w => w.localScale.z < 0f));
-		Assert.Equal(new[] { 0, 270, 270, 0, 0, 0, 0, 0, 270, 0, 0 }, water.Select(w => (int)Math.Round(w.localEulerAngles.y)));
+		Assert.Equal(new[] { false, true, true, false, true, true, false, false, false, false, true }, water.Select(w => w.localScale.z < 0f));
+		Assert.Equal(new[] { 0, 270, 270, 0, 0, 0, 0, 0, 0, 0, 0 }, water.Select(w => (int)Math.Round(w.localEulerAngles.y)));
 	}
 
 	[Fact]
