@@ -48,8 +48,8 @@ public class CECarBehaviourSpring : CEIVehicleBehaviour
     }
 
     /// <summary>
-    /// Drops references on destroy so the wheel array and linked objects are not held after the car
-    /// is gone.
+    /// Destroys the helper body with the car, and drops references so the wheel array and linked
+    /// objects are not held after the car is gone.
     /// </summary>
     void OnDestroy()
     {
@@ -62,6 +62,10 @@ public class CECarBehaviourSpring : CEIVehicleBehaviour
             m_aWheels = null;
         }
 
+        if (m_linkedBody != null)
+        {
+            Destroy(m_linkedBody.gameObject);
+        }
         m_linkedBody = null;
         m_springParameters = null;
         m_springJoint = null;
@@ -139,10 +143,15 @@ public class CECarBehaviourSpring : CEIVehicleBehaviour
     private void FixedUpdate()
     {
         // The helper body is created once if absent, also when the car was started before its
-        // first physics step. The driving steps below rely on it existing.
+        // first physics step. One assigned beforehand lends its transform. The driving steps below
+        // rely on both.
         if (m_linkedBody == null)
         {
             CreatePilotBody();
+        }
+        else if (m_linkedBodyTransform == null)
+        {
+            m_linkedBodyTransform = m_linkedBody.transform;
         }
 
         if (m_drivingState == DrivingState.OFF)
@@ -244,7 +253,7 @@ public class CECarBehaviourSpring : CEIVehicleBehaviour
 
         // Both branches add the same amount, so the helper speed moves by half the gap between the
         // target and the actual forward speed. For example, last 10, target 20 and actual 12 give
-        // 10 + 4 = 14.
+        // 10 + 4 = 14, which the next step starts from.
         if (m_lastSpeed > m_targetSpeed)
         {
             fNewMoveSpeed += (m_targetSpeed - v3RelativeVelocity.z) * 0.5f;
@@ -253,6 +262,7 @@ public class CECarBehaviourSpring : CEIVehicleBehaviour
         {
             fNewMoveSpeed += (m_targetSpeed - v3RelativeVelocity.z) * 0.5f;
         }
+        m_lastSpeed = fNewMoveSpeed;
 
         // Only the helper body moves. The spring joint then drags the car after it.
         m_linkedBody.MovePosition(m_linkedBodyTransform.position + (fNewMoveSpeed * m_linkedBodyTransform.forward * fixedDeltaTime));

@@ -41,6 +41,9 @@ namespace UnityEngine
 
 		public static T[] FindObjectsOfType<T>() where T : Object => GameObject.s_scene.SelectMany(go => go.m_components).OfType<T>().ToArray();
 
+		/// <summary>Unity waits for the end of the frame; here it is at once.</summary>
+		public static void Destroy(Object obj) => DestroyImmediate(obj);
+
 		/// <summary>Destroys a GameObject and all under it, calling OnDestroy on their scripts.</summary>
 		public static void DestroyImmediate(Object obj)
 		{

@@ -137,11 +137,28 @@ public class CarTests : SceneTest
 		Assert.Equal("Car-spring", pilot.name);
 		Assert.Same(pilot, scene.Car.GetComponent<SpringJoint>().connectedBody);
 		float car = scene.Car.transform.position.z, ahead = pilot.transform.position.z;
-		Assert.True(car > 5f && ahead > car, $"car {car}, pilot {ahead}");
+		Assert.True(car > 5f && Mathf.Abs(ahead - car) < 1f, $"car {car}, pilot {ahead}");
+		Assert.True(Speed(scene) > 20f, $"speed {Speed(scene)}");
 
 		scene.Car.m_drivingState = CEIVehicleBehaviour.DrivingState.OFF;
 		scene.Drive("throttle", 0.5f);
 		Assert.Single(Object.FindObjectsOfType<Rigidbody>(), b => b.isKinematic);
 		Assert.Equal(ahead, pilot.transform.position.z, 3);
+
+		Object.DestroyImmediate(scene.Car.gameObject);
+		Assert.DoesNotContain(Object.FindObjectsOfType<Rigidbody>(), b => b.isKinematic);
+	}
+
+	[Fact]
+	public void SpringCarDrivesAPilotBodyAssignedBeforehand()
+	{
+		LevelScene scene = LevelScene.Build("spring", ROAD, 2);
+		Rigidbody pilot = new GameObject("Pilot").AddComponent<Rigidbody>();
+		pilot.isKinematic = true;
+		pilot.transform.position = scene.Car.transform.position - Vector3.up;
+		LevelScene.Set(scene.Car, "m_linkedBody", pilot);
+		scene.Car.GetComponent<SpringJoint>().connectedBody = pilot;
+		scene.Drive("throttle", 1f);
+		Assert.True(scene.Car.transform.position.z > 5f && pilot.transform.position.z > 5f);
 	}
 }
