@@ -91,52 +91,50 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 	private void SetupWheels()
 	{
 		m_aWheels = new CENoColliderWheel[m_frontWheels.Length + m_rearWheels.Length];
-		int num = 0;
-		Transform[] frontWheels = m_frontWheels;
-		foreach (Transform transform in frontWheels)
+		int j = 0;
+		foreach (Transform trWheel in m_frontWheels)
 		{
-			m_aWheels[num] = SetupWheel(transform, true);
-			if (num == 0)
+			m_aWheels[j] = SetupWheel(trWheel, true);
+			if (j == 0)
 			{
-				m_aWheels[num].skidmarkSmoke = m_carFxInfo.skidmarkSmokeFL;
+				m_aWheels[j].skidmarkSmoke = m_carFxInfo.skidmarkSmokeFL;
 			}
 			else
 			{
-				m_aWheels[num].skidmarkSmoke = m_carFxInfo.skidmarkSmokeFR;
+				m_aWheels[j].skidmarkSmoke = m_carFxInfo.skidmarkSmokeFR;
 			}
-			num++;
+			j++;
 		}
-		frontWheels = m_rearWheels;
-		foreach (Transform transform2 in frontWheels)
+		foreach (Transform trWheel in m_rearWheels)
 		{
-			m_aWheels[num] = SetupWheel(transform2, false);
-			if (num == 2)
+			m_aWheels[j] = SetupWheel(trWheel, false);
+			if (j == 2)
 			{
-				m_aWheels[num].skidmarkSmoke = m_carFxInfo.skidmarkSmokeRL;
+				m_aWheels[j].skidmarkSmoke = m_carFxInfo.skidmarkSmokeRL;
 			}
 			else
 			{
-				m_aWheels[num].skidmarkSmoke = m_carFxInfo.skidmarkSmokeRR;
+				m_aWheels[j].skidmarkSmoke = m_carFxInfo.skidmarkSmokeRR;
 			}
-			num++;
+			j++;
 		}
 	}
 
 	private CENoColliderWheel SetupWheel(Transform trWheel, bool bIsFrontWheel)
 	{
-		CENoColliderWheel cENoColliderWheel = new CENoColliderWheel();
-		cENoColliderWheel.wheelGraphicTransform = trWheel;
-		cENoColliderWheel.wheelGraphicTransformParent = trWheel.parent;
-		cENoColliderWheel.tireGraphicTransform = cENoColliderWheel.wheelGraphicTransform;
+		CENoColliderWheel wheel = new CENoColliderWheel();
+		wheel.wheelGraphicTransform = trWheel;
+		wheel.wheelGraphicTransformParent = trWheel.parent;
+		wheel.tireGraphicTransform = wheel.wheelGraphicTransform;
 		if (bIsFrontWheel)
 		{
-			cENoColliderWheel.isSteerWheel = true;
+			wheel.isSteerWheel = true;
 		}
 		else
 		{
-			cENoColliderWheel.isDriveWheel = true;
+			wheel.isDriveWheel = true;
 		}
-		return cENoColliderWheel;
+		return wheel;
 	}
 
 	private void Update()
@@ -146,10 +144,9 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 			return;
 		}
 		m_carCurrentVelocity = m_rigidBody.velocity;
-		Vector3 vector = m_transform.InverseTransformDirection(m_carCurrentVelocity);
-		float num = Time.deltaTime * Time.timeScale;
-		UpdateWheelGraphics(vector, num);
-		UpdateGear(vector);
+		Vector3 v3RelativeVelocity = m_transform.InverseTransformDirection(m_carCurrentVelocity);
+		UpdateWheelGraphics(v3RelativeVelocity, Time.deltaTime * Time.timeScale);
+		UpdateGear(v3RelativeVelocity);
 	}
 
 	private void FixedUpdate()
@@ -158,9 +155,9 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 		{
 			return;
 		}
-		float num = Time.deltaTime * Time.timeScale;
+		float fFixedDeltaTime = Time.deltaTime * Time.timeScale;
 		m_carCurrentVelocity = m_rigidBody.velocity;
-		Vector3 vector = m_transform.InverseTransformDirection(m_carCurrentVelocity);
+		Vector3 v3RelativeVelocity = m_transform.InverseTransformDirection(m_carCurrentVelocity);
 		// The ground is raycast at most every 0.2 s, so the grounded flag and the road surface can
 		// lag by up to that long.
 		if (Time.time - m_lastRaycastTime > 0.2f)
@@ -172,13 +169,13 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 		CalculateState();
 		if (m_isOnTheGround)
 		{
-			AlignVelocityWithVehicle(ref vector, num);
-			CheckBrake(vector, num);
-			CalculateEnginePower(vector);
-			ApplyThrottle(vector, num);
+			AlignVelocityWithVehicle(ref v3RelativeVelocity, fFixedDeltaTime);
+			CheckBrake(v3RelativeVelocity, fFixedDeltaTime);
+			CalculateEnginePower(v3RelativeVelocity);
+			ApplyThrottle(v3RelativeVelocity, fFixedDeltaTime);
 			if (m_vehicleCommand.steer != 0f)
 			{
-				ApplySteering(vector, num);
+				ApplySteering(v3RelativeVelocity, fFixedDeltaTime);
 			}
 			else
 			{
@@ -188,7 +185,7 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 				{
 					m_timeSinceSteering = 0f;
 				}
-				ReduceAngularVelocity(vector, num);
+				ReduceAngularVelocity(v3RelativeVelocity, fFixedDeltaTime);
 			}
 		}
 		else if (m_timeSinceSteering != 0f)
@@ -224,14 +221,14 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 
 	private void CalculateState()
 	{
-		bool flag = true;
+		bool bIsAirborne = true;
 		// The 1.2 distance includes the one-unit raised start, so the car counts as grounded when
 		// the pivot is within about 0.2 of the road. A miss always means airborne.
 		if (m_lastRaycastWasHit && m_lastRaycastHit.distance < 1.2f)
 		{
-			flag = false;
+			bIsAirborne = false;
 		}
-		if (flag)
+		if (bIsAirborne)
 		{
 			m_isOnTheGround = false;
 			// m_airTime holds the takeoff time while airborne and -1 while grounded. It is set
@@ -343,7 +340,7 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 		{
 			// In reverse the engine gives the fixed reverse force until the backward speed passes
 			// gear 0's max speed.
-			if (v3RelativeVelocity.z < (0f - m_gearsInfo.m_gears[0].maxGearSpeed))
+			if (v3RelativeVelocity.z < -m_gearsInfo.m_gears[0].maxGearSpeed)
 			{
 				m_currentTorque = 0f;
 			}
@@ -364,21 +361,20 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 					m_currentTorque = 0f;
 					return;
 				}
-				float maxGearSpeed = m_gearsInfo.m_gears[m_iCurrentGear - 1].maxGearSpeed;
-				float maxGearSpeed2 = m_gearsInfo.m_gears[m_iCurrentGear].maxGearSpeed;
-				float maxGearSpeed3 = maxGearSpeed2 - maxGearSpeed;
+				float fGearMinSpeed = m_gearsInfo.m_gears[m_iCurrentGear - 1].maxGearSpeed;
+				float fGearRange = m_gearsInfo.m_gears[m_iCurrentGear].maxGearSpeed - fGearMinSpeed;
 				// The position in the gear is measured from a share of the previous gear's top
 				// speed. For example, with gears at 20 and 40, a share of 0.8 and speed 26, the
 				// result is (26-16)/20 = 0.5 on the curve.
-				float time = Mathf.Clamp01((v3RelativeVelocity.z - maxGearSpeed * m_gearsInfo.m_maxSpeedPercentNextGear) / maxGearSpeed3);
-				m_currentTorque = m_gearsInfo.m_gears[m_iCurrentGear].torque.Evaluate(time) * m_gearsInfo.m_accelerationMultiplier * m_gearsInfo.m_gears[m_iCurrentGear].torqueMultiplier;
+				float fT = Mathf.Clamp01((v3RelativeVelocity.z - fGearMinSpeed * m_gearsInfo.m_maxSpeedPercentNextGear) / fGearRange);
+				m_currentTorque = m_gearsInfo.m_gears[m_iCurrentGear].torque.Evaluate(fT) * m_gearsInfo.m_accelerationMultiplier * m_gearsInfo.m_gears[m_iCurrentGear].torqueMultiplier;
 			}
 			else if (m_iCurrentGear == 0)
 			{
 				// From a standstill, gear 1's curve is sampled no lower than
 				// m_accelerationAtStart, so there is push even at zero speed.
-				float time2 = v3RelativeVelocity.z / m_gearsInfo.m_gears[1].maxGearSpeed;
-				m_currentTorque = m_gearsInfo.m_gears[1].torque.Evaluate(Mathf.Max(time2, m_gearsInfo.m_accelerationAtStart)) * m_gearsInfo.m_accelerationMultiplier * m_gearsInfo.m_gears[m_iCurrentGear].torqueMultiplier;
+				float fT = v3RelativeVelocity.z / m_gearsInfo.m_gears[1].maxGearSpeed;
+				m_currentTorque = m_gearsInfo.m_gears[1].torque.Evaluate(Mathf.Max(fT, m_gearsInfo.m_accelerationAtStart)) * m_gearsInfo.m_accelerationMultiplier * m_gearsInfo.m_gears[m_iCurrentGear].torqueMultiplier;
 			}
 			else if (m_iCurrentGear < 0)
 			{
@@ -413,33 +409,30 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 			m_currentTorque = m_fieldType.throttleHandicap * m_currentTorque;
 		}
 		Vector3 right = m_transform.right;
-		Vector3 vector = m_carCurrentVelocity;
-		vector = new Vector3(vector.x, 0f, vector.z);
-		Vector3 rhs = vector;
+		Vector3 v3PlanarVelocity = new Vector3(m_carCurrentVelocity.x, 0f, m_carCurrentVelocity.z);
 		Vector3 forward = m_transform.forward;
-		vector = new Vector3(forward.x, 0f, forward.z);
-		Vector3 a = Vector3.Normalize(vector);
-		float num = Vector3.Dot(right, rhs);
-		float magnitude = rhs.magnitude;
-		float num2 = m_vehicleCommand.throttle;
+		Vector3 v3PlanarForward = Vector3.Normalize(new Vector3(forward.x, 0f, forward.z));
+		float fSideSpeed = Vector3.Dot(right, v3PlanarVelocity);
+		float fPlanarSpeed = v3PlanarVelocity.magnitude;
+		float fThrottle = m_vehicleCommand.throttle;
 		if (m_vehicleCommand.isMovingBack)
 		{
 			// Reverse uses full throttle no matter what the input is. The direction comes from the
 			// reverse force sign.
-			num2 = 1f;
+			fThrottle = 1f;
 		}
-		Vector3 a2 = a * (m_currentTorque * num2 * m_power) * m_mass;
-		// Grip blends from 100 at standstill to carGrip at a planar speed of 50. Above 50 it
-		// extrapolates past carGrip, because Lerp clamps t at 1.
-		float num3 = Mathf.Lerp(100f, carGrip, magnitude * 0.02f);
+		Vector3 v3DriveForce = v3PlanarForward * (m_currentTorque * fThrottle * m_power) * m_mass;
+		// Grip blends from 100 at standstill to carGrip at a planar speed of 50, and stays at
+		// carGrip above that, because Lerp clamps t at 1.
+		float fGrip = Mathf.Lerp(100f, carGrip, fPlanarSpeed * 0.02f);
 		// Lateral force opposes the sideways part of the velocity, scaled by mass and grip.
-		Vector3 b = right * ((0f - num) * m_mass * num3);
+		Vector3 v3GripForce = right * (-fSideSpeed * m_mass * fGrip);
 		// Drive is cut at top speed, but grip is always applied.
-		if (magnitude < m_gearsInfo.m_topSpeed)
+		if (fPlanarSpeed < m_gearsInfo.m_topSpeed)
 		{
-			m_rigidBody.AddForce(a2 * fixedDeltaTime);
+			m_rigidBody.AddForce(v3DriveForce * fixedDeltaTime);
 		}
-		m_rigidBody.AddForce(b * fixedDeltaTime);
+		m_rigidBody.AddForce(v3GripForce * fixedDeltaTime);
 	}
 
 	private void ApplySteering(Vector3 v3RelativeVelocity, float fixedDeltaTime)
@@ -454,47 +447,46 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 				m_timeSinceSteering = 0f;
 			}
 			m_timeSinceSteering += fixedDeltaTime * Mathf.Sign(m_vehicleCommand.steer);
-			float num = 1f;
+			float fFieldSteerHandicap = 1f;
 			if (m_fieldType != null)
 			{
-				num = m_fieldType.steerHandicap;
+				fFieldSteerHandicap = m_fieldType.steerHandicap;
 			}
-			float num2 = EvaluateSpeedToTurn(m_carCurrentVelocity.magnitude);
-			m_lastSteerAngle = num2;
-			float num3 = ((!m_vehicleCommand.isBraking || m_vehicleCommand.isMovingBack) ? 1f : m_brakeInfo.m_turnMuliplier);
+			float fSpeedToTurn = EvaluateSpeedToTurn(m_carCurrentVelocity.magnitude);
+			m_lastSteerAngle = fSpeedToTurn;
+			float fTurnMultiplier = (!m_vehicleCommand.isBraking || m_vehicleCommand.isMovingBack) ? 1f : m_brakeInfo.m_turnMuliplier;
 			if (m_isDrifting)
 			{
-				num3 *= m_driftInfo.m_steerAngleMultiplier;
+				fTurnMultiplier *= m_driftInfo.m_steerAngleMultiplier;
 			}
-			float num4 = num2 * num3 * num;
-			if (num4 != 0f)
+			float fTurnSpeed = fSpeedToTurn * fTurnMultiplier * fFieldSteerHandicap;
+			if (fTurnSpeed != 0f)
 			{
 				if (m_vehicleCommand.isMovingBack)
 				{
-					num4 = 0f - num4;
+					fTurnSpeed = -fTurnSpeed;
 				}
-				Vector3 angularVelocity = m_rigidBody.angularVelocity;
-				Vector3 rhs = m_transform.InverseTransformDirection(angularVelocity);
-				float num5 = Mathf.Sign(m_vehicleCommand.steer);
+				Vector3 v3RelativeAngularVelocity = m_transform.InverseTransformDirection(m_rigidBody.angularVelocity);
+				float fSteerSign = Mathf.Sign(m_vehicleCommand.steer);
 				if (m_vehicleCommand.isMovingBack)
 				{
-					num5 = 0f - num5;
+					fSteerSign = -fSteerSign;
 				}
 				// Yaw is capped at 1.7 rad/s. Past the cap in the steering direction, the current
 				// spin is left untouched.
-				if (!(Mathf.Abs(rhs.y) > 1.7f) || !(Mathf.Sign(rhs.y) == num5))
+				if (!(Mathf.Abs(v3RelativeAngularVelocity.y) > 1.7f) || !(Mathf.Sign(v3RelativeAngularVelocity.y) == fSteerSign))
 				{
-					if (Mathf.Sign(rhs.y) == num5 || rhs.y == 0f)
+					if (Mathf.Sign(v3RelativeAngularVelocity.y) == fSteerSign || v3RelativeAngularVelocity.y == 0f)
 					{
 						// Steering with the spin replaces the yaw, ramping to full over 0.2 s.
 						// Steering against it adds to it, ramping over 1 s, to counter-steer.
-						rhs.y = Mathf.Clamp(num4 * m_vehicleCommand.steer * Mathf.Clamp01(Mathf.Abs(m_timeSinceSteering * 5f)), -1.7f, 1.7f);
+						v3RelativeAngularVelocity.y = Mathf.Clamp(fTurnSpeed * m_vehicleCommand.steer * Mathf.Clamp01(Mathf.Abs(m_timeSinceSteering * 5f)), -1.7f, 1.7f);
 					}
 					else
 					{
-						rhs.y += Mathf.Clamp(num4 * m_vehicleCommand.steer * Mathf.Clamp01(Mathf.Abs(m_timeSinceSteering)), -1.7f, 1.7f);
+						v3RelativeAngularVelocity.y += Mathf.Clamp(fTurnSpeed * m_vehicleCommand.steer * Mathf.Clamp01(Mathf.Abs(m_timeSinceSteering)), -1.7f, 1.7f);
 					}
-					m_rigidBody.angularVelocity = m_transform.TransformDirection(rhs);
+					m_rigidBody.angularVelocity = m_transform.TransformDirection(v3RelativeAngularVelocity);
 				}
 				else
 				{
@@ -506,8 +498,7 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 
 	private void ReduceAngularVelocity(Vector3 relativeVelocity, float fixedDeltaTime)
 	{
-		Vector3 angularVelocity = m_rigidBody.angularVelocity;
-		m_rigidBody.angularVelocity = angularVelocity * (1f - 5f * fixedDeltaTime);
+		m_rigidBody.angularVelocity = m_rigidBody.angularVelocity * (1f - 5f * fixedDeltaTime);
 	}
 
 	public override bool IsWheelGrounded(int wheelIdx)
@@ -517,60 +508,58 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 
 	private void UpdateWheelGraphics(Vector3 v3RelativeVelocity, float deltaTime)
 	{
-		int num = 0;
-		CENoColliderWheel[] aWheels = m_aWheels;
-		foreach (CENoColliderWheel cENoColliderWheel in aWheels)
+		int wheelIdx = 0;
+		foreach (CENoColliderWheel wheel in m_aWheels)
 		{
-			if (cENoColliderWheel.isSteerWheel)
+			if (wheel.isSteerWheel)
 			{
-				Vector3 localEulerAngles = cENoColliderWheel.wheelGraphicTransformParent.localEulerAngles;
+				Vector3 localEulerAngles = wheel.wheelGraphicTransformParent.localEulerAngles;
 				localEulerAngles.y = m_lastSteerAngle;
-				cENoColliderWheel.wheelGraphicTransformParent.localEulerAngles = localEulerAngles;
+				wheel.wheelGraphicTransformParent.localEulerAngles = localEulerAngles;
 			}
-			// 57.29578 converts radians to degrees, and the 1.6 scales the forward speed into
-			// spin.
-			cENoColliderWheel.tireGraphicTransform.Rotate(v3RelativeVelocity.z * 1.6f * deltaTime * 57.29578f, 0f, 0f);
+			// The 1.6 scales the forward speed into spin, which is turned into degrees.
+			wheel.tireGraphicTransform.Rotate(v3RelativeVelocity.z * 1.6f * deltaTime * Mathf.Rad2Deg, 0f, 0f);
 			if (m_isDisplayingEffects)
 			{
-				UpdateSkidmarks(cENoColliderWheel, num, m_isOnTheGround, cENoColliderWheel.wheelGraphicTransformParent, v3RelativeVelocity);
+				UpdateSkidmarks(wheel, wheelIdx, m_isOnTheGround, wheel.wheelGraphicTransformParent, v3RelativeVelocity);
 			}
-			num++;
+			wheelIdx++;
 		}
 	}
 
-	private void UpdateSkidmarks(CENoColliderWheel currentWheel, int wheelCount, bool isGrounded, Transform wheelTransform, Vector3 v3RelativeVelocity)
+	private void UpdateSkidmarks(CENoColliderWheel currentWheel, int wheelIdx, bool isGrounded, Transform wheelTransform, Vector3 v3RelativeVelocity)
 	{
 		float deltaTime = Time.deltaTime;
 		if (isGrounded)
 		{
 			currentWheel.lastGroundNormal = m_lastRaycastHit.normal;
-			Vector3 vector = wheelTransform.position - m_transform.up * m_wheelRadius;
-			currentWheel.wheelVelocity = m_rigidBody.GetPointVelocity(vector);
+			Vector3 v3GroundPoint = wheelTransform.position - m_transform.up * m_wheelRadius;
+			currentWheel.wheelVelocity = m_rigidBody.GetPointVelocity(v3GroundPoint);
 			currentWheel.groundSpeed = currentWheel.wheelGraphicTransform.InverseTransformDirection(currentWheel.wheelVelocity);
 			if (m_skidmarks != null)
 			{
 				currentWheel.lastEmitDuration += deltaTime;
 				// Skid marks are added at most about every 0.025 s per wheel, while a mark is
 				// active. The skipped time builds up and is used to offset the next mark.
-				if (m_aSkidmarkTime[wheelCount] < 0.025f && currentWheel.lastSkidmark != -1)
+				if (m_aSkidmarkTime[wheelIdx] < 0.025f && currentWheel.lastSkidmark != -1)
 				{
-					m_aSkidmarkTime[wheelCount] += deltaTime;
+					m_aSkidmarkTime[wheelIdx] += deltaTime;
 					currentWheel.skidmarkSmoke.loop = true;
 					return;
 				}
-				float skidMarkTime = ((m_aSkidmarkTime[wheelCount] == 0f) ? deltaTime : m_aSkidmarkTime[wheelCount]);
-				m_aSkidmarkTime[wheelCount] = 0f;
-				float num = (((!m_vehicleCommand.isBraking || !currentWheel.isDriveWheel || m_vehicleCommand.isMovingBack) ? 0f : (currentWheel.wheelVelocity.magnitude * 0.3f)));
+				float skidMarkTime = (m_aSkidmarkTime[wheelIdx] == 0f) ? deltaTime : m_aSkidmarkTime[wheelIdx];
+				m_aSkidmarkTime[wheelIdx] = 0f;
+				float fBrakeSkid = (!m_vehicleCommand.isBraking || !currentWheel.isDriveWheel || m_vehicleCommand.isMovingBack) ? 0f : (currentWheel.wheelVelocity.magnitude * 0.3f);
 				// Slip grows with the square of the side/forward speed ratio. At zero forward
 				// speed this divides by zero.
-				float num2 = v3RelativeVelocity.x / v3RelativeVelocity.z;
-				num2 *= num2;
-				float num3 = Mathf.Abs(m_vehicleCommand.steer) * num2 * 5f;
-				float num4 = Mathf.Max(num3, num);
-				float num5 = 0.6f;
+				float fSlipRatio = v3RelativeVelocity.x / v3RelativeVelocity.z;
+				fSlipRatio *= fSlipRatio;
+				float fSlip = Mathf.Abs(m_vehicleCommand.steer) * fSlipRatio * 5f;
+				float fSkidIntensity = Mathf.Max(fSlip, fBrakeSkid);
+				float fSmokeThreshold = 0.6f;
 				// Below a slip of 0.5 and a brake skid of 0.1, the mark chain ends and the looping
 				// smoke stops once it has emitted for over 0.1 s.
-				if (!(num3 > 0.5f) && !(num > 0.1f))
+				if (!(fSlip > 0.5f) && !(fBrakeSkid > 0.1f))
 				{
 					currentWheel.lastSkidmark = -1;
 					if (currentWheel.skidmarkSmoke.isPlaying && currentWheel.lastEmitDuration > 0.1f)
@@ -583,19 +572,18 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 				}
 				if (currentWheel.lastSkidmark != -1)
 				{
-					if (num4 > num5)
+					if (fSkidIntensity > fSmokeThreshold)
 					{
 						// Below forward speed 10 under braking, looping smoke is turned off
 						// instead of started.
-						if (v3RelativeVelocity.z < 10f && num != 0f)
+						if (v3RelativeVelocity.z < 10f && fBrakeSkid != 0f)
 						{
 							currentWheel.skidmarkSmoke.loop = false;
 						}
 						else
 						{
-							float num6 = Mathf.Lerp(0f - m_carFxInfo.minSmokeParticlesSpeed, 0f - m_carFxInfo.maxSmokeParticlesSpeed, (v3RelativeVelocity.z - m_carFxInfo.minSpeedToSmokeSpeed) / m_carFxInfo.minSpeedToSmokeSpeed);
-							currentWheel.skidmarkSmoke.startSpeed = num6;
-							currentWheel.skidmarkSmoke.startSize = Mathf.Lerp(m_carFxInfo.minSmokeSize, m_carFxInfo.maxSmokeSize, num4 - num5);
+							currentWheel.skidmarkSmoke.startSpeed = Mathf.Lerp(-m_carFxInfo.minSmokeParticlesSpeed, -m_carFxInfo.maxSmokeParticlesSpeed, (v3RelativeVelocity.z - m_carFxInfo.minSpeedToSmokeSpeed) / m_carFxInfo.minSpeedToSmokeSpeed);
+							currentWheel.skidmarkSmoke.startSize = Mathf.Lerp(m_carFxInfo.minSmokeSize, m_carFxInfo.maxSmokeSize, fSkidIntensity - fSmokeThreshold);
 							if (!currentWheel.skidmarkSmoke.isPlaying)
 							{
 								currentWheel.skidmarkSmoke.loop = true;
@@ -604,22 +592,21 @@ public class CECarBehaviourBox : CEIVehicleBehaviour
 						}
 					}
 				}
-				else if (v3RelativeVelocity.z < 10f && num != 0f)
+				else if (v3RelativeVelocity.z < 10f && fBrakeSkid != 0f)
 				{
 					currentWheel.skidmarkSmoke.loop = false;
 				}
-				else if (num4 > num5 && v3RelativeVelocity.z > 10f)
+				else if (fSkidIntensity > fSmokeThreshold && v3RelativeVelocity.z > 10f)
 				{
-					float num7 = Mathf.Lerp(0f - m_carFxInfo.minSmokeParticlesSpeed, 0f - m_carFxInfo.maxSmokeParticlesSpeed, (v3RelativeVelocity.z - m_carFxInfo.minSpeedToSmokeSpeed) / m_carFxInfo.minSpeedToSmokeSpeed);
-					currentWheel.skidmarkSmoke.startSpeed = num7;
-					currentWheel.skidmarkSmoke.startSize = Mathf.Lerp(m_carFxInfo.minSmokeSize, m_carFxInfo.maxSmokeSize, num4 - num5);
+					currentWheel.skidmarkSmoke.startSpeed = Mathf.Lerp(-m_carFxInfo.minSmokeParticlesSpeed, -m_carFxInfo.maxSmokeParticlesSpeed, (v3RelativeVelocity.z - m_carFxInfo.minSpeedToSmokeSpeed) / m_carFxInfo.minSpeedToSmokeSpeed);
+					currentWheel.skidmarkSmoke.startSize = Mathf.Lerp(m_carFxInfo.minSmokeSize, m_carFxInfo.maxSmokeSize, fSkidIntensity - fSmokeThreshold);
 					currentWheel.skidmarkSmoke.loop = true;
 					currentWheel.skidmarkSmoke.Play();
 				}
 				currentWheel.lastEmitDuration = 0f;
 				// Passing the previous mark index joins the new mark into a continuous strip.
-				currentWheel.lastSkidmark = m_skidmarks.AddSkidMark(vector + m_rigidBody.velocity * skidMarkTime, m_lastRaycastHit.normal, num3 + num, currentWheel.lastSkidmark);
-				m_carSoundManager.Skid(true, Mathf.Clamp01(Mathf.Max(num3, num)));
+				currentWheel.lastSkidmark = m_skidmarks.AddSkidMark(v3GroundPoint + m_rigidBody.velocity * skidMarkTime, m_lastRaycastHit.normal, fSlip + fBrakeSkid, currentWheel.lastSkidmark);
+				m_carSoundManager.Skid(true, Mathf.Clamp01(Mathf.Max(fSlip, fBrakeSkid)));
 			}
 		}
 		else if (m_skidmarks != null && m_isDisplayingEffects)
