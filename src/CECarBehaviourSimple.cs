@@ -50,57 +50,54 @@ public class CECarBehaviourSimple : CEIVehicleBehaviour
 	private void SetupWheels()
 	{
 		m_aWheels = new CESimpleWheel[m_frontWheels.Length + m_rearWheels.Length];
-		int num = 0;
-		Transform[] frontWheels = m_frontWheels;
-		foreach (Transform transform in frontWheels)
+		int j = 0;
+		foreach (Transform trWheel in m_frontWheels)
 		{
-			m_aWheels[num] = SetupWheel(transform, true);
-			if (num == 0)
+			m_aWheels[j] = SetupWheel(trWheel, true);
+			if (j == 0)
 			{
-				m_aWheels[num].skidmarkSmoke = m_carFxInfo.skidmarkSmokeFL;
+				m_aWheels[j].skidmarkSmoke = m_carFxInfo.skidmarkSmokeFL;
 			}
 			else
 			{
-				m_aWheels[num].skidmarkSmoke = m_carFxInfo.skidmarkSmokeFR;
+				m_aWheels[j].skidmarkSmoke = m_carFxInfo.skidmarkSmokeFR;
 			}
-			num++;
+			j++;
 		}
-		frontWheels = m_rearWheels;
-		foreach (Transform transform2 in frontWheels)
+		foreach (Transform trWheel in m_rearWheels)
 		{
-			m_aWheels[num] = SetupWheel(transform2, false);
-			if (num == 2)
+			m_aWheels[j] = SetupWheel(trWheel, false);
+			if (j == 2)
 			{
-				m_aWheels[num].skidmarkSmoke = m_carFxInfo.skidmarkSmokeRL;
+				m_aWheels[j].skidmarkSmoke = m_carFxInfo.skidmarkSmokeRL;
 			}
 			else
 			{
-				m_aWheels[num].skidmarkSmoke = m_carFxInfo.skidmarkSmokeRR;
+				m_aWheels[j].skidmarkSmoke = m_carFxInfo.skidmarkSmokeRR;
 			}
-			num++;
+			j++;
 		}
 	}
 
 	private CESimpleWheel SetupWheel(Transform trWheel, bool bIsFrontWheel)
 	{
 		// Each wheel needs a child named after it plus "Collider" that holds a SphereCollider.
-		Transform transform = m_transform.FindChild(trWheel.name + "Collider");
-		SphereCollider component = transform.GetComponent<SphereCollider>();
-		CESimpleWheel cESimpleWheel = new CESimpleWheel();
-		cESimpleWheel.simpleCollider = component;
-		cESimpleWheel.colliderTransform = transform;
-		cESimpleWheel.wheelGraphicTransform = trWheel;
-		cESimpleWheel.wheelGraphicTransformParent = trWheel.parent;
-		cESimpleWheel.tireGraphicTransform = cESimpleWheel.wheelGraphicTransform;
+		Transform trWheelCollider = m_transform.FindChild(trWheel.name + "Collider");
+		CESimpleWheel wheel = new CESimpleWheel();
+		wheel.simpleCollider = trWheelCollider.GetComponent<SphereCollider>();
+		wheel.colliderTransform = trWheelCollider;
+		wheel.wheelGraphicTransform = trWheel;
+		wheel.wheelGraphicTransformParent = trWheel.parent;
+		wheel.tireGraphicTransform = wheel.wheelGraphicTransform;
 		if (bIsFrontWheel)
 		{
-			cESimpleWheel.isSteerWheel = true;
+			wheel.isSteerWheel = true;
 		}
 		else
 		{
-			cESimpleWheel.isDriveWheel = true;
+			wheel.isDriveWheel = true;
 		}
-		return cESimpleWheel;
+		return wheel;
 	}
 
 	private void Update()
@@ -120,18 +117,18 @@ public class CECarBehaviourSimple : CEIVehicleBehaviour
 			return;
 		}
 		// Time.deltaTime inside FixedUpdate is the fixed step.
-		float num = Time.deltaTime * Time.timeScale;
+		float fFixedDeltaTime = Time.deltaTime * Time.timeScale;
 		Vector3 v3RelativeVelocity = m_transform.InverseTransformDirection(m_rigidBody.velocity);
 		CalculateEnginePower(v3RelativeVelocity);
-		ApplyThrottle(v3RelativeVelocity, num);
-		ApplySteering(v3RelativeVelocity, num);
+		ApplyThrottle(v3RelativeVelocity, fFixedDeltaTime);
+		ApplySteering(v3RelativeVelocity, fFixedDeltaTime);
 	}
 
 	private void CalculateEnginePower(Vector3 v3RelativeVelocity)
 	{
 		if (m_vehicleCommand.isMovingBack)
 		{
-			if (v3RelativeVelocity.z < (0f - m_gearsInfo.m_gears[0].maxGearSpeed))
+			if (v3RelativeVelocity.z < -m_gearsInfo.m_gears[0].maxGearSpeed)
 			{
 				m_currentForwardForce = 0f;
 			}
@@ -150,16 +147,15 @@ public class CECarBehaviourSimple : CEIVehicleBehaviour
 					m_currentForwardForce = 0f;
 					return;
 				}
-				float maxGearSpeed = m_gearsInfo.m_gears[m_iCurrentGear - 1].maxGearSpeed;
-				float maxGearSpeed2 = m_gearsInfo.m_gears[m_iCurrentGear].maxGearSpeed;
-				float maxGearSpeed3 = maxGearSpeed2 - maxGearSpeed;
-				float time = Mathf.Clamp01((v3RelativeVelocity.z - maxGearSpeed * m_gearsInfo.m_maxSpeedPercentNextGear) / maxGearSpeed3);
-				m_currentForwardForce = m_gearsInfo.m_gears[m_iCurrentGear].torque.Evaluate(time) * m_gearsInfo.m_accelerationMultiplier * m_gearsInfo.m_gears[m_iCurrentGear].torqueMultiplier;
+				float fGearMinSpeed = m_gearsInfo.m_gears[m_iCurrentGear - 1].maxGearSpeed;
+				float fGearRange = m_gearsInfo.m_gears[m_iCurrentGear].maxGearSpeed - fGearMinSpeed;
+				float fT = Mathf.Clamp01((v3RelativeVelocity.z - fGearMinSpeed * m_gearsInfo.m_maxSpeedPercentNextGear) / fGearRange);
+				m_currentForwardForce = m_gearsInfo.m_gears[m_iCurrentGear].torque.Evaluate(fT) * m_gearsInfo.m_accelerationMultiplier * m_gearsInfo.m_gears[m_iCurrentGear].torqueMultiplier;
 			}
 			else if (m_iCurrentGear == 0)
 			{
-				float time2 = v3RelativeVelocity.z / m_gearsInfo.m_gears[1].maxGearSpeed;
-				m_currentForwardForce = m_gearsInfo.m_gears[1].torque.Evaluate(Mathf.Max(time2, m_gearsInfo.m_accelerationAtStart)) * m_gearsInfo.m_accelerationMultiplier * m_gearsInfo.m_gears[m_iCurrentGear].torqueMultiplier;
+				float fT = v3RelativeVelocity.z / m_gearsInfo.m_gears[1].maxGearSpeed;
+				m_currentForwardForce = m_gearsInfo.m_gears[1].torque.Evaluate(Mathf.Max(fT, m_gearsInfo.m_accelerationAtStart)) * m_gearsInfo.m_accelerationMultiplier * m_gearsInfo.m_gears[m_iCurrentGear].torqueMultiplier;
 			}
 			else if (m_iCurrentGear < 0)
 			{
@@ -190,20 +186,20 @@ public class CECarBehaviourSimple : CEIVehicleBehaviour
 
 	private void ApplySteering(Vector3 v3RelativeVelocity, float fixedDeltaTime)
 	{
-		float num = 1f;
+		float fFieldSteerHandicap = 1f;
 		if (m_fieldType != null)
 		{
-			num = m_fieldType.steerHandicap;
+			fFieldSteerHandicap = m_fieldType.steerHandicap;
 		}
-		float num2 = EvaluateSpeedToTurn(m_rigidBody.velocity.magnitude);
-		float num3 = ((!m_vehicleCommand.isBraking || m_vehicleCommand.isMovingBack) ? 1f : m_brakeInfo.m_turnMuliplier);
+		float fSpeedToTurn = EvaluateSpeedToTurn(m_rigidBody.velocity.magnitude);
+		float fTurnMultiplier = (!m_vehicleCommand.isBraking || m_vehicleCommand.isMovingBack) ? 1f : m_brakeInfo.m_turnMuliplier;
 		if (m_isDrifting)
 		{
-			num3 *= m_driftInfo.m_steerAngleMultiplier;
+			fTurnMultiplier *= m_driftInfo.m_steerAngleMultiplier;
 		}
 		// Turning is an instant yaw velocity change. It is speed-shaped by the turn curve and
 		// scaled by the brake, drift and surface multipliers, then by 0.01.
-		m_rigidBody.AddRelativeTorque(m_vehicleCommand.steer * num2 * num3 * num * Vector3.up * 0.01f, ForceMode.VelocityChange);
+		m_rigidBody.AddRelativeTorque(m_vehicleCommand.steer * fSpeedToTurn * fTurnMultiplier * fFieldSteerHandicap * Vector3.up * 0.01f, ForceMode.VelocityChange);
 	}
 
 	public override bool IsWheelGrounded(int wheelIdx)
